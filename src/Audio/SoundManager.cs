@@ -40,6 +40,7 @@ namespace KitchenTD.Audio
         [SerializeField] private VoidEventChannelSO dayFailedChannel;
         [SerializeField] private VoidEventChannelSO dayCompletedChannel;
         [SerializeField] private IntEventChannelSO dayStartedChannel;
+        [SerializeField] private IntEventChannelSO wavesStartedChannel;
 
         private void Awake()
         {
@@ -82,6 +83,7 @@ namespace KitchenTD.Audio
             if (dayFailedChannel != null) dayFailedChannel.OnEventRaised += PlayYouLose;
             if (dayCompletedChannel != null) dayCompletedChannel.OnEventRaised += PlayYouWin;
             if (dayStartedChannel != null) dayStartedChannel.OnEventRaised += HandleDayStarted;
+            if (wavesStartedChannel != null) wavesStartedChannel.OnEventRaised += HandleWavesStarted;
         }
 
         private void OnDisable()
@@ -89,6 +91,7 @@ namespace KitchenTD.Audio
             if (dayFailedChannel != null) dayFailedChannel.OnEventRaised -= PlayYouLose;
             if (dayCompletedChannel != null) dayCompletedChannel.OnEventRaised -= PlayYouWin;
             if (dayStartedChannel != null) dayStartedChannel.OnEventRaised -= HandleDayStarted;
+            if (wavesStartedChannel != null) wavesStartedChannel.OnEventRaised -= HandleWavesStarted;
         }
 
         // Простые звуки (однократно)
@@ -104,6 +107,9 @@ namespace KitchenTD.Audio
             // The channel carries a zero-based index, so index 0 becomes day 1 and plays grieg1.
             PlayDayMusic(dayIndex + 1);
         }
+
+        // The waves of every day open with the same clip, whatever the day index.
+        private void HandleWavesStarted(int dayIndex) => PlayEnemyAppears();
 
         // Музыка для конкретной игровой сцены (дни 1-7)
         public void PlayDayMusic(int dayNumber)
