@@ -27,17 +27,14 @@ namespace KitchenTD.Example
     {
         private const int EnemyLayer = 6;
 
-        public DayManager DayManager;
         public EconomyManager Economy;
         public CrumbPileController CrumbPile;
         public SpriteRenderer GhostRenderer;
-        public TowerConfig Tapok;
         public TowerConfig Kot;
         public TowerConfig Pylesos;
         public EnemyConfig Ant;
         public EnemyConfig Cockroach;
         public EnemyConfig Rat;
-        public DayConfig[] Days;
         public TowerSlot[] Slots;
         public TMP_Text Phone;
 
@@ -72,7 +69,7 @@ namespace KitchenTD.Example
             var slotClicked = ScriptableObject.CreateInstance<TowerSlotEventChannelSO>();
             var towerSelected = ScriptableObject.CreateInstance<TowerConfigEventChannelSO>();
 
-            Tapok = Asset<TowerConfig>("Tapok", "displayName", "Тапок", "icon", Blank<Sprite>("tapok"), "price", 20, "damage", 5,
+            var tapok = Asset<TowerConfig>("Tapok", "displayName", "Тапок", "icon", Blank<Sprite>("tapok"), "price", 20, "damage", 5,
                 "range", 2f, "attackCooldown", 1f, "unlockDayIndex", 0, "attackSound", Blank<AudioClip>("tapok-hit"), "appearSound", Blank<AudioClip>("tapok-appears"));
             Kot = Asset<TowerConfig>("Kot", "displayName", "Кот", "icon", Blank<Sprite>("kot"), "price", 30, "damage", 8,
                 "range", 2.5f, "attackCooldown", 0.5f, "unlockDayIndex", 1, "attackSound", Blank<AudioClip>("kot-meow"), "appearSound", Blank<AudioClip>("kot-appears"));
@@ -81,10 +78,10 @@ namespace KitchenTD.Example
             Ant = Asset<EnemyConfig>("Ant", "displayName", "Муравей", "icon", Blank<Sprite>("ant"), "maxHealth", 10, "speed", 1.5f, "reward", 5, "crumbsCarried", 1);
             Cockroach = Asset<EnemyConfig>("Cockroach", "displayName", "Таракан", "icon", Blank<Sprite>("cockroach"), "maxHealth", 25, "speed", 1.2f, "reward", 10, "crumbsCarried", 2);
             Rat = Asset<EnemyConfig>("Rat", "displayName", "Крыса", "icon", Blank<Sprite>("rat"), "maxHealth", 50, "speed", 0.8f, "reward", 20, "crumbsCarried", 3);
-            Days = new[]
+            var days = new[]
             {
                 Day("День 1", 50, new[] { Line("Бабушка", "Муравьи идут к крошкам!", Blank<Sprite>("grandma")), Line("Внук", "Где мой тапок?", null) },
-                    new EnemyConfig[0], new[] { Tapok }, Wave(2f, Entry(Ant, 4, 1f)), Wave(3f, Entry(Ant, 2, 1f), Entry(Cockroach, 2, 1.5f)), Wave(20f, Entry(Ant, 3, 1f))),
+                    new EnemyConfig[0], new[] { tapok }, Wave(2f, Entry(Ant, 4, 1f)), Wave(3f, Entry(Ant, 2, 1f), Entry(Cockroach, 2, 1.5f)), Wave(20f, Entry(Ant, 3, 1f))),
                 Day("День 2", 70, new DialogueLine[0], new[] { Cockroach }, new[] { Kot },
                     Wave(2f, Entry(Cockroach, 3, 1.5f)), Wave(2f, Entry(Ant, 4, 0.5f))),
                 Day("День 3", 90, new[] { Line("Бабушка", "Крыса! Включай пылесос!", Blank<Sprite>("grandma")) }, new[] { Rat }, new[] { Pylesos },
@@ -100,18 +97,18 @@ namespace KitchenTD.Example
                 "grieg4", Blank<AudioClip>("№13 grieg-4"), "grieg5", Blank<AudioClip>("№14 grieg-5"), "poletValkirij", Blank<AudioClip>("№17 polet-valkirij"),
                 "dayFailedChannel", dayFailed, "dayCompletedChannel", dayCompleted, "dayStartedChannel", dayStarted, "wavesStartedChannel", wavesStarted);
 
-            DayManager = Make("DayManager").AddComponent<DayManager>();
+            var dayManager = Make("DayManager").AddComponent<DayManager>();
             Economy = Add<EconomyManager>(Make("Economy"), "enemyKilledChannel", enemyKilled, "fundsChangedChannel", fundsChanged);
             CrumbPile = Make("CrumbPile", null, 6f, -2f).AddComponent<CrumbPileController>();
             var pause = Make("PauseController").AddComponent<PauseController>();
             var spawner = Add<WaveSpawner>(Make("WaveSpawner"), "defaultEnemyPrefab", EnemyPrefab("Enemy", "enemy"),
                 "enemyPrefabs", new[] { new WaveSpawner.EnemyPrefabEntry { config = Cockroach, prefab = EnemyPrefab("CockroachEnemy", "cockroach") } },
                 "pathToCrumbs", Path("PathToCrumbs", -8f, 2f, 0f, 2f, 0f, -2f, 6f, -2f), "pathToExit", Path("PathToExit", 6f, -2f, 6f, 3f, 9f, 3f),
-                "crumbPile", CrumbPile, "dayManager", DayManager,
+                "crumbPile", CrumbPile, "dayManager", dayManager,
                 "enemyKilledChannel", enemyKilled, "crumbLostChannel", crumbLost, "enemyRemovedChannel", enemyRemoved);
             var placement = Add<TowerPlacementSystem>(Make("TowerPlacement"), "economyManager", Economy, "towerPrefabs", new[]
                 {
-                    new TowerPlacementSystem.TowerPrefabEntry { config = Tapok, prefab = TowerPrefab<TapokTower>("TapokTower", Tapok, false) },
+                    new TowerPlacementSystem.TowerPrefabEntry { config = tapok, prefab = TowerPrefab<TapokTower>("TapokTower", tapok, false) },
                     new TowerPlacementSystem.TowerPrefabEntry { config = Kot, prefab = TowerPrefab<KotTower>("KotTower", Kot, true) },
                     new TowerPlacementSystem.TowerPrefabEntry { config = Pylesos, prefab = TowerPrefab<PylesosTower>("PylesosTower", Pylesos, false) },
                 },
@@ -142,7 +139,7 @@ namespace KitchenTD.Example
                 "speakerNameText", Text("Speaker", dialoguePanel.transform, ""), "portraitImage", Make("Portrait", dialoguePanel.transform).AddComponent<Image>(),
                 "dialogueText", Text("Line", dialoguePanel.transform, ""),
                 "nextButton", MakeButton("Next", dialoguePanel.transform, null), "skipButton", MakeButton("Skip", dialoguePanel.transform, null));
-            _towerButtons = new[] { Tapok, Kot, Pylesos }.Select(config =>
+            _towerButtons = new[] { tapok, Kot, Pylesos }.Select(config =>
             {
                 Button button = MakeButton(config.name, canvas, () => towerSelected.Raise(config));
                 // Locked in the Inspector; the first day event decides.
@@ -156,7 +153,7 @@ namespace KitchenTD.Example
             MakeButton("Retry", losePanel.transform, () =>
             {
                 loseToggle.Hide();
-                DayManager.RestartCurrentDay();
+                dayManager.RestartCurrentDay();
             });
             GameObject winPanel = Panel("WinPanel", canvas, "День пройден! Завтра:");
             GameObject item = Make("PreviewItem");
@@ -165,8 +162,8 @@ namespace KitchenTD.Example
             var preview = Add<NewContentPreviewPanel>(winPanel, "itemContainer", Make("NewContent", winPanel.transform).transform, "itemPrefab", itemPrefab);
             var winToggle = Add<ChannelPanelToggle>(Make("WinToggle", canvas), "panelRoot", winPanel, "showChannel", dayCompleted);
             GameObject dayTwoFinal = Panel("Day2FinalPanel", canvas, "Кот остаётся на кухне.");
-            var router = Add<DayFinalPanelRouter>(Make("DayFinalPanelRouter"), "dayManager", DayManager,
-                "entries", new[] { new DayFinalPanelRouter.Entry { day = Days[1], panel = dayTwoFinal } });
+            var router = Add<DayFinalPanelRouter>(Make("DayFinalPanelRouter"), "dayManager", dayManager,
+                "entries", new[] { new DayFinalPanelRouter.Entry { day = days[1], panel = dayTwoFinal } });
             MakeButton("NextDay", winPanel.transform, () =>
             {
                 winToggle.Hide();
@@ -175,14 +172,14 @@ namespace KitchenTD.Example
             MakeButton("Continue", dayTwoFinal.transform, () =>
             {
                 dayTwoFinal.SetActive(false);
-                DayManager.AdvanceToNextDay();
+                dayManager.AdvanceToNextDay();
             });
             GameObject finalWin = Panel("FinalWinPanel", canvas, "Кухня спасена!");
             finalWin.AddComponent<MenuMusicTrigger>();
 
             GameObject menu = Make("Menu", canvas);
             _menu = Add<MenuPanel>(menu, "quitButton", MakeButton("Quit", menu.transform, null), "playButton", MakeButton("Play", menu.transform, null),
-                "restartButton", MakeButton("Restart", menu.transform, null), "dayManager", DayManager);
+                "restartButton", MakeButton("Restart", menu.transform, null), "dayManager", dayManager);
             menu.AddComponent<MenuMusicTrigger>();
             MakeButton("MenuButton", canvas, _menu.Open);
             MakeButton("Pause", canvas, pause.TogglePause);
@@ -190,7 +187,7 @@ namespace KitchenTD.Example
             _phoneValidator = ScriptableObject.CreateInstance<TMP_PhoneNumberValidator>();
             _panels = new[] { menu, intro, dialoguePanel, losePanel, winPanel, dayTwoFinal, finalWin };
 
-            Wire(DayManager, "days", Days, "waveSpawner", spawner, "crumbPile", CrumbPile, "economyManager", Economy,
+            Wire(dayManager, "days", days, "waveSpawner", spawner, "crumbPile", CrumbPile, "economyManager", Economy,
                 "towerPlacementSystem", placement,
                 "dialogueController", dialogueController, "newContentPanel", preview, "dayIntroPanel", introPanel, "finalWinPanel", finalWin,
                 "crumbLostChannel", crumbLost, "dayFailedChannel", dayFailed, "dayCompletedChannel", dayCompleted,

@@ -95,8 +95,8 @@ namespace KitchenTD.Tests
 
             Host.Set(Live<PylesosTower>().Single(), "instakillChance", 0f);
             EnemyHealth hit = null;
-            RunUntil(() => (hit = Live<EnemyHealth>().FirstOrDefault(e => e.CurrentHealth == MaxHealth(e) - Scene.Pylesos.damage)) != null);
-            float speed = new[] { Scene.Ant, Scene.Cockroach, Scene.Rat }.Single(c => c.displayName == hit.name).speed;
+            RunUntil(() => (hit = Live<EnemyHealth>().FirstOrDefault(e => e.CurrentHealth == ConfigOf(e).maxHealth - Scene.Pylesos.damage)) != null);
+            float speed = ConfigOf(hit).speed;
             Vector3 before = hit.transform.position;
             Do("wait 0.25");
             Assert.InRange(Vector3.Distance(before, hit.transform.position), 0.4f * speed * 0.25f, 0.6f * speed * 0.25f);
@@ -104,7 +104,7 @@ namespace KitchenTD.Tests
             RunUntil(() => Played("[sfx] pylesos-hum") == 1, 2f);
         }
 
-        private int MaxHealth(EnemyHealth enemy) =>
-            new[] { Scene.Ant, Scene.Cockroach, Scene.Rat }.Single(c => c.displayName == enemy.name).maxHealth;
+        private EnemyConfig ConfigOf(EnemyHealth enemy) =>
+            new[] { Scene.Ant, Scene.Cockroach, Scene.Rat }.Single(c => c.displayName == enemy.name);
     }
 }
