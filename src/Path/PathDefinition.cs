@@ -32,8 +32,9 @@ namespace KitchenTD.Path
                 Gizmos.DrawLine(waypoints[i].position, waypoints[i + 1].position);
                 Gizmos.DrawSphere(waypoints[i].position, 0.1f);
             }
-            // The loop marks every point but the last, so it is drawn here.
-            Gizmos.DrawSphere(waypoints[waypoints.Length - 1].position, 0.1f);
+            // The loop marks every point but the last, so it is drawn here unless unassigned.
+            if (waypoints[waypoints.Length - 1] != null)
+                Gizmos.DrawSphere(waypoints[waypoints.Length - 1].position, 0.1f);
         }
     }
 }
